@@ -162,6 +162,8 @@ public class EventsControl : MonoBehaviour
         {
             maskUI.SetActive(false);
             tipWindow.SetActive(false);
+            // The event paused the timeline; closing its tip plays it on.
+            director.Resume();
         }
         else
         {

@@ -22,6 +22,8 @@ public class PathBehaviour : PlayableBehaviour
     private Path path;
     private int currentWaypoint;
 
+    public float speed = 1f;//沿路径移动的速度
+
     /// <summary>
     /// Set when the clip pauses; GoToGoal only acts while it is false.
     /// </summary>
@@ -119,6 +121,16 @@ public class PathBehaviour : PlayableBehaviour
             }
         }
 
+        // 沿找到的路径逐个路点移动
+        if (path != null && currentWaypoint < path.vectorPath.Count)
+        {
+            Vector2 waypoint = path.vectorPath[currentWaypoint];
+            rigidbody.position = Vector2.MoveTowards(rigidbody.position, waypoint, speed * info.deltaTime);
+            if (Vector2.Distance(rigidbody.position, waypoint) < 0.01f)
+            {
+                currentWaypoint++;
+            }
+        }
 
     }
 
