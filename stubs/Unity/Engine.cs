@@ -48,7 +48,6 @@ namespace UnityEngine
 
         public static void Step(float seconds)
         {
-            Time.unscaledDeltaTime = seconds;
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.frameCount++;
@@ -145,15 +144,8 @@ namespace UnityEngine
             }
         }
 
-        internal static void Destroy(Object obj)
+        internal static void Destroy(GameObject go)
         {
-            if (obj is Component component)
-            {
-                component.gameObject.components.Remove(component);
-                Call(component, "OnDestroy");
-                return;
-            }
-            var go = (GameObject)obj;
             if (go.destroyed)
             {
                 return;
@@ -176,7 +168,7 @@ namespace UnityEngine
         }
 
         /// <summary> Calls a method by name, whatever its access, as the engine calls its messages. </summary>
-        internal static bool Call(Component target, string name, object arg = null)
+        internal static void Call(Component target, string name, object arg = null)
         {
             var type = target.GetType();
             if (!methods.TryGetValue((type, name), out var method))
@@ -190,7 +182,7 @@ namespace UnityEngine
             }
             if (method == null)
             {
-                return false;
+                return;
             }
             try
             {
@@ -200,18 +192,12 @@ namespace UnityEngine
             {
                 Debug.LogException(e.InnerException);
             }
-            return true;
         }
     }
 
     public class Object
     {
         public string name { get; set; }
-
-        public static void Destroy(Object obj)
-        {
-            Engine.Destroy(obj);
-        }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -421,7 +407,6 @@ namespace UnityEngine
     {
         public static float timeScale { get; set; } = 1;
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
     }

@@ -80,9 +80,12 @@ namespace UnityEngine.Playables
         }
     }
 
-    public abstract class PlayableAsset : ScriptableObject
+    public class PlayableAsset : ScriptableObject
     {
-        public abstract Playable CreatePlayable(PlayableGraph graph, GameObject owner);
+        public virtual Playable CreatePlayable(PlayableGraph graph, GameObject owner)
+        {
+            return new Playable();
+        }
     }
 
     public enum PlayState
@@ -239,11 +242,6 @@ namespace UnityEngine.Timeline
         {
             return clips;
         }
-
-        public override Playables.Playable CreatePlayable(Playables.PlayableGraph graph, GameObject owner)
-        {
-            return new Playables.Playable();
-        }
     }
 
     public class TimelineAsset : Playables.PlayableAsset
@@ -263,11 +261,6 @@ namespace UnityEngine.Timeline
         public IEnumerable<TrackAsset> GetOutputTracks()
         {
             return tracks;
-        }
-
-        public override Playables.Playable CreatePlayable(Playables.PlayableGraph graph, GameObject owner)
-        {
-            return new Playables.Playable();
         }
     }
 }
