@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// The host's side of the engine: Build wakes what it builds once all fields are set, Step runs one frame
-    /// (Start, Update, main-loop tasks, coroutines, 2D contacts, then a pending scene load).
+    /// (Start, Update, main-loop tasks, tweens, coroutines, 2D contacts, then a pending scene load).
     /// </summary>
     public static class Engine
     {
