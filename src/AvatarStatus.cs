@@ -29,7 +29,7 @@ public class AvatarStatus : MonoBehaviour
     {
         if(this.gameObject.tag == "Teammate")
         {
-            if (collision.collider.tag == "Enemy")
+            if (collision.collider.tag == "Enemy" && Hp >= 0)
             {
                 Hp -= Random.Range(40, 60);
                 // Death needs Hp below zero, so exactly 0 still counts as alive. From 100 this
@@ -44,7 +44,7 @@ public class AvatarStatus : MonoBehaviour
         }
         else
         {
-            if (collision.collider.tag == "Teammate")
+            if (collision.collider.tag == "Teammate" && Hp >= 0)
             {
                 Hp -= Random.Range(40, 60);
                 if (Hp < 0)

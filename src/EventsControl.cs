@@ -87,6 +87,7 @@ public class EventsControl : MonoBehaviour
                 }
                 else
                 {
+                    choicesText[i].transform.parent.gameObject.SetActive(true);
                     choicesText[i].text = choices[i].GetChoice();
                 }
             }
@@ -125,6 +126,7 @@ public class EventsControl : MonoBehaviour
                 }
                 else
                 {
+                    choicesText[i].transform.parent.gameObject.SetActive(true);
                     choicesText[i].text = choices[i].GetChoice();
                 }
             }

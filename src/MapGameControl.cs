@@ -75,9 +75,9 @@ public class MapGameControl : MonoBehaviour
         if (type < bcSprites.Count)
         {
             bcSprite.sprite = bcSprites[type];
-            // Fades back in only when already fully hidden; a fade still in progress is left
-            // alone.
-            if (bcSprite.color.a == 0)
+            // Fades back in unless already fully shown, so a new announcement also overrides a
+            // fade-out still in progress.
+            if (bcSprite.color.a < 1)
             {
                 bcSprite.DOFade(1, 1);
             }

@@ -126,6 +126,8 @@ public class BattleTests : GameTest
         Assert.Equal("grey", enemy.LineUI.GetComponent<Image>().material.name);
         Assert.Equal("grey", enemy.frame.GetComponent<Image>().material.name);
         Assert.Equal("1", Find<MapGameControl>().ourScoreT.text);
+        Touch(mate, enemy.gameObject);
+        Assert.Equal("1", Find<MapGameControl>().ourScoreT.text);
 
         Engine.Run(1.1f);
         Assert.False(enemy.deadIcon.activeSelf);
@@ -218,6 +220,21 @@ public class BattleTests : GameTest
         Host.Command("ClickTip");
         Assert.Equal(2, Engine.ActiveScene);
         Assert.NotSame(events, Find<EventsControl>());
+    }
+
+    [Fact]
+    public void AnEventShowsEachOfItsChoicesAfterOneWithFewer()
+    {
+        var events = LoadBattle();
+        events.eventsSO = Host.LoadAsset<EventsSO>("EventsSO.json");
+        var byChoices = events.eventsSO.inGameEvent.OrderBy(e => e.choices.Length).ToList();
+        events.eventsSO.inGameEvent = new List<Event> { byChoices.First() };
+        events.CommonEvent(1);
+        Host.Command("Choice 0");
+        Host.Command("ClickTip");
+        events.eventsSO.inGameEvent = new List<Event> { byChoices.Last() };
+        events.CommonEvent(1);
+        Assert.Equal(byChoices.Last().choices.Length, events.choicesText.Count(t => t.gameObject.activeInHierarchy));
     }
 
     [Fact]
