@@ -45,7 +45,6 @@ public static class Host
             var sdk = go.AddComponent<MelravanSdkUtils>();
             sdk.RewardGroupId_Android = "reward-unit-001";
             sdk.FullScreenGroupId_Android = "fullscreen-unit-001";
-            sdk.AutoInitSdk = false;
             go.AddComponent<MelravanSdkUtilsReporterCommon>().AudioControler = go.AddComponent<AudioSource>();
             go.AddComponent<GameControl>();
         });

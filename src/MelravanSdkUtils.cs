@@ -57,8 +57,8 @@ public class MelravanSdkUtils : MonoBehaviour
     }
 
     /// <summary>
-    /// Does nothing with no instance. Calling it after an auto-init in Start adds modules again,
-    /// and Dictionary.Add throws on the duplicate key.
+    /// Does nothing with no instance, nor once the instance has been initialized, for example by the
+    /// auto-init in Start.
     /// </summary>
     public static void Initialize()
     {
@@ -147,6 +147,11 @@ public class MelravanSdkUtils : MonoBehaviour
     #region SDK初始化
     private void Init()
     {
+        if (IsInitialized)
+        {
+            return;
+        }
+        IsInitialized = true;
         /// 调试 : LGSDK的版本号
         Debug.Log("CurrentSdkVersion : 2.2.4.0");
         ///  SDK初始化 开方法初始登录方法

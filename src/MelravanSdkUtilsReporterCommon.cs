@@ -12,6 +12,14 @@ public class MelravanSdkUtilsReporterCommon : MonoBehaviour
     private static MelravanSdkUtilsReporterCommon _instance;
     public AudioSource AudioControler;
 
+    /// <summary>
+    /// Escapes backslashes and quotes, so a player's or guild's name stays one JSON string.
+    /// </summary>
+    private static string EscapeJson(string value)
+    {
+        return value?.Replace("\\", "\\\\").Replace("\"", "\\\"");
+    }
+
 
     #region 简单的静态方法
 
@@ -65,7 +73,7 @@ public class MelravanSdkUtilsReporterCommon : MonoBehaviour
         // Defaults produce an empty username and guildid, which still appear in the JSON as ""
         // rather than being omitted.
         string paraString = "{" +
-            "\"username\":" + "\"" + username + "\"" + "," +
+            "\"username\":" + "\"" + EscapeJson(username) + "\"" + "," +
             "\"logintype\":" + "\"" + logintype + "\"" + "," +
             "\"joinguild\":" + joinguild + "," +
             "\"guildid\":" + "\"" + guildid + "\"" +
@@ -92,7 +100,7 @@ public class MelravanSdkUtilsReporterCommon : MonoBehaviour
         // changing the JSON shape. Parameter order in the signature differs from the JSON field
         // order; callers passing positional arguments must follow the signature.
         string paraString = "{" +
-            "\"username\":" + "\"" + username + "\"" + "," +
+            "\"username\":" + "\"" + EscapeJson(username) + "\"" + "," +
             "\"onlinetime\":" + onlinetime + "," +
             "\"joinguild\":" + joinguild + "," +
             "\"guildid\":" + "\"" + guildid + "\"" +
@@ -397,16 +405,13 @@ public class MelravanSdkUtilsReporterCommon : MonoBehaviour
     {
         if (ad_type == "激励视频")
         {
-            // rit_scene_describe is filled from ad_position_type + "_" + ad_position, not from the
-            // rit_scene_describe parameter, so the value passed for that parameter never reaches
-            // the report.
             string paraString = "{" +
                 "\"ad_type\":" + "\"" + ad_type + "\"" + "," +
                 "\"ad_position\":" + "\"" + ad_position_type + "_" + ad_position + "\"" + "," +
                 "\"ad_position_type\":" + "\"" + ad_position + "\"" + "," +
                 "\"rit_id\":" + "\"" + MelravanSdkUtils.RewardGroupId + "\"" + "," +
                 "\"rit_scene\":" + "\"" + rit_scene + "\"" + "," +
-                "\"rit_scene_describe\":" + "\"" + ad_position_type + "_" + ad_position  + "\"" +
+                "\"rit_scene_describe\":" + "\"" + rit_scene_describe + "\"" +
                 "}";
             MelravanSdkUtils.Report("melravan_game_show", paraString);
         }
@@ -418,7 +423,7 @@ public class MelravanSdkUtilsReporterCommon : MonoBehaviour
                 "\"ad_position_type\":" + "\"" +  ad_position + "\"" + "," +
                 "\"rit_id\":" + "\"" + MelravanSdkUtils.FullScreenGroupId + "\"" + "," +
                 "\"rit_scene\":" + "\"" + rit_scene + "\"" + "," +
-                "\"rit_scene_describe\":" + "\"" + ad_position_type + "_" + ad_position  + "\"" +
+                "\"rit_scene_describe\":" + "\"" + rit_scene_describe + "\"" +
                 "}";
 
             MelravanSdkUtils.Report("melravan_game_show", paraString);
@@ -486,8 +491,8 @@ public class MelravanSdkUtilsReporterCommon : MonoBehaviour
         }
         else if (ad_type == "插屏视频")
         {
-            // For this ad type isReward is never read: a non-jump ending is always reported as 失败
-            // and a jump as 跳过.
+            // For this ad type isReward is never read: a non-jump ending is reported as 成功 and a
+            // jump as 跳过.
             if (isJump)
             {
                 string paraString = "{" +
@@ -507,7 +512,7 @@ public class MelravanSdkUtilsReporterCommon : MonoBehaviour
                 "\"ad_position\":" + "\"" + ad_position_type + "_" + ad_position  + "\"" + "," +
                 "\"ad_position_type\":" + "\"" + ad_position + "\"" + "," +
                 "\"rit_id\":" + "\"" + MelravanSdkUtils.FullScreenGroupId + "\"" + "," +
-                "\"result\":" + "\"" + "失败" + "\"" +
+                "\"result\":" + "\"" + "成功" + "\"" +
                 "}";
 
                 MelravanSdkUtils.Report("melravan_game_show_end", paraString);
@@ -570,8 +575,6 @@ public class MelravanSdkUtilsReporterCommon : MonoBehaviour
         string rit_scene_describe = "0"
         )
     {
-        // rit_scene_describe is forwarded but the inner method replaces it with the combined
-        // position string.
         melravan_game_show("激励视频", ad_position, ad_position_type, rit_scene, rit_scene_describe);
     }
 
@@ -785,7 +788,7 @@ public class MelravanSdkUtilsReporterCommon : MonoBehaviour
         // positional callers must follow the signature.
         string paraString = "{" +
          "\"guildid\":" + "\"" + guildid + "\"" + "," +
-         "\"guildname\":" + "\"" + guildname + "\"" + "," +
+         "\"guildname\":" + "\"" + EscapeJson(guildname) + "\"" + "," +
          "\"membergrade\":" + "\"" + membergrade + "\"" + "," +
          "\"guildresult\":" + guildresult + "," +
          "\"guildlevel\":" + guildlevel + "," +
@@ -928,9 +931,14 @@ public class MelravanSdkUtilsReporterCommon : MonoBehaviour
 
     private void Start()
     {
-        // The handler is subscribed in Start and never removed, so after this object is destroyed
-        // the static event keeps a reference to it and may invoke it again.
+        // The handler is subscribed in Start and removed in OnDestroy, so a destroyed object is
+        // not called again.
         MelravanSdkUtils.enableAudio += Controller_enableAudio;
+    }
+
+    private void OnDestroy()
+    {
+        MelravanSdkUtils.enableAudio -= Controller_enableAudio;
     }
     public void Controller_enableAudio(bool enable)
     {

@@ -13,6 +13,8 @@ public class SdkTests : GameTest
         Action onFinished = () => finished++;
         MelravanSdkUtils.OnSdkInitFinished += onFinished;
         Host.Start();
+        MelravanSdkUtils.Initialize();
+        Engine.Step(Host.Frame);
         MelravanSdkUtils.OnSdkInitFinished -= onFinished;
         Assert.Equal(1, finished);
         Assert.True(MelravanSdkUtils.IsSdkInitFinished);
@@ -38,6 +40,7 @@ public class SdkTests : GameTest
         Assert.True(audio.enabled);
         Assert.Equal(new[] { false }, calls);
         Assert.True(MelravanSdkUtils.IsShowFullScreenAdAvailable());
+        Assert.Equal(2, Logged("melravan_game_request {\"ad_type\":\"插屏视频\""));
     }
 
     [Fact]
@@ -85,10 +88,12 @@ public class SdkTests : GameTest
         MelravanSdkUtils.Report("");
         MelravanSdkUtilsReporterCommon.melravan_game_init(3, "一服", 1);
         MelravanSdkUtilsReporterCommon.melravan_game_request("原生");
+        MelravanSdkUtilsReporterCommon.melravan_game_show_end_fullscreen("复活", "视频广告");
         Assert.Equal(1, Logged("OnEventV3 level_start {}"));
         Assert.Equal(1, Logged("OnEventV3 melravan_game_init {\"initid\":3,\"initname\":\"一服\",\"initresult\":1,\"initerror\":\"0\",\"network\":\"未知\"}"));
         Assert.Equal(0, Logged("原生"));
-        Assert.Equal(events + 2, Logged("OnEventV3"));
+        Assert.Equal(1, Logged("melravan_game_show_end {\"ad_type\":\"插屏视频\",\"ad_position\":\"视频广告_复活\",\"ad_position_type\":\"复活\",\"rit_id\":\"fullscreen-unit-001\",\"result\":\"成功\"}"));
+        Assert.Equal(events + 3, Logged("OnEventV3"));
 
         MelravanSdkUtils.SetUserUniqueID("player-1");
         Assert.Equal("player-1", MelravanSdkUtils.GetUserUniqueID());

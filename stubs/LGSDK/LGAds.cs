@@ -1,5 +1,6 @@
 // Stand-in for the LG SDK's mediation ads (ByteDance.Union), not the SDK itself: an ad with no unit id fails to
-// load; with one it loads, shows, then closes a second later; a reward ad shown to its end verifies the reward.
+// load; with one it loads, shows, plays to its end a second later and closes; a reward ad shown to its end
+// verifies the reward.
 // Every answer comes on a later frame; a disposed ad answers nothing.
 using System;
 
@@ -79,7 +80,7 @@ namespace ByteDance.Union
 
         public void ShowFullScreenAd()
         {
-            Show(() => OnAdShow_Interaction?.Invoke(), null, () => OnAdClose_Interaction?.Invoke());
+            Show(() => OnAdShow_Interaction?.Invoke(), () => OnVideoComplete_Interaction?.Invoke(), () => OnAdClose_Interaction?.Invoke());
         }
     }
 

@@ -5,8 +5,8 @@ using UnityEngine;
 namespace Melravan.SDK
 {
     /// <summary>
-    /// Full-screen video ad through the mediation service; skip, complete and close all run the
-    /// shared close handling.
+    /// Full-screen video ad through the mediation service; its close runs the shared close
+    /// handling.
     /// </summary>
     public sealed class FullScreenAdManager : AdsBase
     {
@@ -138,13 +138,12 @@ namespace Melravan.SDK
         }
         private void OnVideoComplete()
         {
-            // Completion and skip also end in OnClose, so the callback can be reached more than
-            // once per show but runs only once.
-            base.OnClose();
+            // Completion and skip leave the ad on screen; only its close runs the close handling.
+            base.OnTimeOver();
         }
         private void OnSkippedVideo()
         {
-            base.OnClose();
+            base.OnSkip();
         }
 
         #endregion // OnFullVideoEvent
