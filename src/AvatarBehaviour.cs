@@ -211,13 +211,13 @@ public class AvatarBehaviour : PlayableBehaviour
     /// <summary>
     /// Moves a tower mask along one axis in two steps: to the halfway point, then to the end; each
     /// step completion adds one road waypoint of that tower as a new goal, and the mask is hidden
-    /// at the end. phase here is an absolute target time, not the phase counter.
+    /// at the end.
     /// </summary>
-    private void ChangeTower(double time,float phase, List<GameObject> mask, List<Vector2> trans,List<Vector2[]> theGoals, int num,List<int> indexs1)
+    private void ChangeTower(double time,float targetTime, List<GameObject> mask, List<Vector2> trans,List<Vector2[]> theGoals, int num,List<int> indexs1)
     {
         // Time left until the target; example: target 20 s at time 5 s gives 15 s, so the first
         // half takes 7.5 s.
-        var changedTime = phase - (float)time;//插入后区间 随机  时间开始
+        var changedTime = targetTime - (float)time;//插入后区间 随机  时间开始
 
         // The second half takes a random time between a quarter and half of the remaining span, so
         // the tower finishes sooner than the full target.
@@ -261,12 +261,12 @@ public class AvatarBehaviour : PlayableBehaviour
         Sequence mySequence = DOTween.Sequence();
         mySequence.Append(tween1).Append(tween2).OnComplete(() =>
         {
-            CTcallback(mask, num);
+            HideMask(mask, num);
             
         });
     }
 
-    void CTcallback(List<GameObject> mask, int num)
+    void HideMask(List<GameObject> mask, int num)
     {
         mask[num].SetActive(false);
     }
@@ -306,7 +306,7 @@ public class AvatarBehaviour : PlayableBehaviour
                 mySequence.Insert(0,mask[num].transform.DOLocalMove(transition1, changedTime, false).OnComplete(() =>
                 {
                     AddGoal(theGoals[num][1]);
-                    CTcallback(mask, num);
+                    HideMask(mask, num);
                 }));
             }
         }

@@ -86,7 +86,7 @@ public class AvatarStatus : MonoBehaviour
             {
                 // The first death starts a 5-second timer that sets the count back to zero, so
                 // broadcasts need several kills inside that window.
-                StartCoroutine(ChangeBC());
+                StartCoroutine(ResetDeadCount());
             }
             // An enemy death scores for our side, a teammate death for theirs.
             mapGameControl.ChangeOurS(1);
@@ -121,7 +121,7 @@ public class AvatarStatus : MonoBehaviour
         yield return new WaitForSeconds(1f);
         this.Revive();
     }
-    IEnumerator ChangeBC()
+    IEnumerator ResetDeadCount()
     {
         yield return new WaitForSeconds(5f);
         GameStatus.deadCount = 0;

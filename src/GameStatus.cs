@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Static state persists across scene loads. EventsControl.Awake resets isWin, and the ChangeBC
+/// Static state persists across scene loads. EventsControl.Awake resets isWin, and the ResetDeadCount
 /// timer resets deadCount.
 /// </summary>
 public class GameStatus

@@ -67,9 +67,9 @@ public class PathBehaviour : PlayableBehaviour
             seeker = trackBinding.GetComponent<Seeker>();//获得返回值
             isStart = false;
 
-            Vector3 cpfirstTargetGoal = parent.transform.TransformPoint(new Vector3(firstTarget.x, firstTarget.y, 0f));
+            Vector3 firstTargetWorld = parent.transform.TransformPoint(new Vector3(firstTarget.x, firstTarget.y, 0f));
 
-            seeker.StartPath(rigidbody.position, cpfirstTargetGoal, FoundPath);
+            seeker.StartPath(rigidbody.position, firstTargetWorld, FoundPath);
             return;
         }
 
@@ -93,29 +93,29 @@ public class PathBehaviour : PlayableBehaviour
 
         if (isrefresh)
         {
-            Vector2 cpgoal;
-            int a = GameStatus.goals.Count;
+            Vector2 goal;
+            int goalCount = GameStatus.goals.Count;
 
             // Picks uniformly from both lists; num maps into goals first, then addedGoals. Both
             // empty gives 0 and an out-of-range index.
             int num = Random.Range(0, (GameStatus.goals.Count + GameStatus.addedGoals.Count));//动态产生随机数
 
-            if (num < a)
+            if (num < goalCount)
             {
-                cpgoal = GameStatus.goals[num];
+                goal = GameStatus.goals[num];
             }
             else
             {
-                cpgoal = GameStatus.addedGoals[num - a];
+                goal = GameStatus.addedGoals[num - goalCount];
             }
 
-            Vector3 cpgoalw = parent.transform.TransformPoint(new Vector3(cpgoal.x, cpgoal.y, 0f));
+            Vector3 goalWorld = parent.transform.TransformPoint(new Vector3(goal.x, goal.y, 0f));
 
             // While a path is still computing, isrefresh stays set so the request is retried next
             // frame.
             if(seeker.IsDone())
             {
-                seeker.StartPath(rigidbody.position, cpgoalw, FoundPath);
+                seeker.StartPath(rigidbody.position, goalWorld, FoundPath);
                 isrefresh = false;
                 timer = playable.GetTime();
             }
