@@ -110,8 +110,7 @@ public class AvatarBehaviour : PlayableBehaviour
         if (EventsControl.isFinal)//决战
         {
             float pro = Random.Range(0f, 1f);//投骰子决定哪边获取优势
-            // Remaining clip time; overwritten below by CheckFailTower's result.
-            var changedTime = allTime - (float)playable.GetTime();//随机真实实际时间
+            float changedTime;//随机真实实际时间
             if (pro < EventsControl.winPro)//己方获得优势
             {
                 GameStatus.isWin = true;//设置结束属性
@@ -225,7 +224,7 @@ public class AvatarBehaviour : PlayableBehaviour
 
 
         Vector3 transition = mask[num].transform.localPosition;//取原来的坐标
-        Vector3 transition1 = new Vector3(0f, 0f, 0f);
+        Vector3 transition1;
 
 
         Tween tween1, tween2;

@@ -140,8 +140,7 @@ public class EventsControl : MonoBehaviour
     /// </summary>
     public void Choice(int index)
     {
-        (string, int) tuple = inEvent.choices[index].GetTip();
-        tip = tuple.Item1;
+        tip = inEvent.choices[index].GetTip().Item1;
         eventWindow.SetActive(false);
         tipWindow.SetActive(true);
 

@@ -24,7 +24,7 @@ public class MapScale : MonoBehaviour
         {
             foreach(GameObject ui in Uis)
             {
-                ui.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1) / scale;
+                ui.GetComponent<RectTransform>().localScale = Vector3.one / scale;
             }
             if (mapCamera != null)
             {

@@ -82,10 +82,9 @@ public class MelravanSdkUtils : MonoBehaviour
     {
         if (!ShowLog)
             return;
-        string logStr = format;
         // The message is wrapped in a color tag and then used as the format string, so any braces
         // in it must be valid placeholders for args.
-        Debug.LogFormat(string.Format("<color={0}>{1}</color>", "#FF33FF", logStr), args);
+        Debug.LogFormat(string.Format("<color={0}>{1}</color>", "#FF33FF", format), args);
     }
 
     
@@ -373,8 +372,7 @@ public class MelravanSdkUtils : MonoBehaviour
     /// <returns></returns>
     public static string GetDid()
     {
-        var userId = LGSDKCore.AppLogService.GetDid();
-        return userId;
+        return LGSDKCore.AppLogService.GetDid();
     }
 
     /// <summary>
@@ -384,8 +382,7 @@ public class MelravanSdkUtils : MonoBehaviour
     /// <returns></returns>
     public static string GetUdid()
     {
-        var userId = LGSDKCore.AppLogService.GetUdid();
-        return userId;
+        return LGSDKCore.AppLogService.GetUdid();
     }
 
     /// <summary>
@@ -394,8 +391,7 @@ public class MelravanSdkUtils : MonoBehaviour
     /// <returns></returns>
     public static string GetIid()
     {
-        var userId = LGSDKCore.AppLogService.GetIid();
-        return userId;
+        return LGSDKCore.AppLogService.GetIid();
     }
 
     /// <summary>
@@ -404,8 +400,7 @@ public class MelravanSdkUtils : MonoBehaviour
     /// <returns></returns>
     public static string GetSsid()
     {
-        var userId = LGSDKCore.AppLogService.GetSsid();
-        return userId;
+        return LGSDKCore.AppLogService.GetSsid();
     }
 
     /// <summary>
@@ -414,21 +409,18 @@ public class MelravanSdkUtils : MonoBehaviour
     /// <returns></returns>
     public static string GetUserUniqueID()
     {
-        var userId = LGSDKCore.AppLogService.GetUserUniqueID();
-        return userId;
+        return LGSDKCore.AppLogService.GetUserUniqueID();
     }
 
     // 备用的设备标识符，会自动生成，不会改变。
     public static string GetClientUdid()
     {
-        var userId = LGSDKCore.AppLogService.GetClientUdid();
-        return userId;
+        return LGSDKCore.AppLogService.GetClientUdid();
     }
     // Android 平台独有, iOS 平台返回为空, 获取 OpenUdid，用于与老版 appLog SDK 兼容，一般 get 不到或和 getUdid 相同
     public static string GetOpenUdid()
     {
-        var userId = LGSDKCore.AppLogService.GetOpenUdid();
-        return userId;
+        return LGSDKCore.AppLogService.GetOpenUdid();
     }
     /// <summary>
     /// 设置通用参数,移除存在的通用参数。
@@ -590,18 +582,18 @@ public class MelravanSdkUtils : MonoBehaviour
 
         /// 实名认证失败错误码 和 错误信息
         /// Int,String Errno , ErrMsg
-        LGAbsRealName.GlobalRealNameFailCallback = (Action<int , string>)((Errno, ErrMsg) =>
+        LGAbsRealName.GlobalRealNameFailCallback = (Errno, ErrMsg) =>
         {
             string content = "RealNameVerified OnFail:" + Errno + ",errMsg:" + ErrMsg;
             Debug.Log(content);
             callback(false, content);
-        });
+        };
         /// 实名认证成功-》1 是否为成年状态码
-        LGAbsRealName.GlobalRealNameSuccessCallback = (Action<bool>)((isAdult) =>
+        LGAbsRealName.GlobalRealNameSuccessCallback = (isAdult) =>
         {
             Debug.Log("RealNameVerified onSuc isAdult:" + isAdult);
             callback(true, isAdult);
-        });
+        };
     }
 
     public static void RealNameCheck(Action<bool, object, object> callback)

@@ -111,8 +111,7 @@ public class SettlementGameControl : MonoBehaviour
         // pointsCount.
         if (pointsCount > 0 && obj.GetComponent<RectTransform>().localPosition.x <= 0)
         {
-            var m = obj.GetComponent<RectTransform>();
-            m.localPosition += new Vector3(10, 0, 0);
+            obj.GetComponent<RectTransform>().localPosition += new Vector3(10, 0, 0);
 
             // Switches to blue once the bar passes the red threshold at -392.
             if (obj.GetComponent<RectTransform>().localPosition.x > -392)
