@@ -109,7 +109,7 @@ namespace Melravan.SDK
         {
             if (absMediation == null)
             {
-                Debug.Log("RegisterFullScreenVideoAdInteractionListener Error : _lgAbsFullScreenVideoAd is null");
+                Debug.Log("RegisterFullScreenVideoAdInteractionListener Error : absMediation is null");
                 return;
             }
             (absMediation as LGAbsFullScreenVideoAd).OnAdShow_Interaction = OnFullVideoAdShow;

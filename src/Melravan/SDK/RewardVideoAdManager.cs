@@ -80,7 +80,7 @@ namespace Melravan.SDK
         {
             if (absMediation == null)
             {
-                Debug.Log("RegisterRewardVideoAdInteractionListener Error : _lgAbsRewardVideoAd is null");
+                Debug.Log("RegisterRewardVideoAdInteractionListener Error : absMediation is null");
                 return;
             }
             (absMediation as LGAbsRewardVideoAd).OnAdShow_Interaction = OnRewardVideoAdShow;
